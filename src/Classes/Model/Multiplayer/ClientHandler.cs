@@ -1,0 +1,4 @@
+namespace Sudoku.Model.Multiplayer
+{
+    public delegate void ClientHandler(object sender, Client client);
+}
