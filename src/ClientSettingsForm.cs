@@ -46,7 +46,7 @@ namespace Sudoku.View
         private void setActualSkin(object sender,EventArgs e)
         {
             FontFactory.Instance.SetFontOnControl(this);
-            if (Utils.Settings.Skin == SkinEnum.Simple || Utils.Settings.Skin == SkinEnum.Japan)
+            if (Utils.Settings.Skin == SkinEnum.Japan)
             {
                 _uiAutoSerwerRadioButton.ForeColor = Color.Black;
                 _uiServerNameRadioButton.ForeColor = Color.Black;
@@ -210,7 +210,8 @@ namespace Sudoku.View
 
         private void _uiCancelSudokuButton_Click(object sender, EventArgs e)
         {
-            Utils.Client.Disconnect();
+            if (Utils.Client != null)
+                Utils.Client.Disconnect();
             ((MultiplayerForm)Parent).CloseSlow();
         }
         private void _uiServerNameRadioButton_CheckedChanged(object sender, EventArgs e)
@@ -258,8 +259,8 @@ namespace Sudoku.View
                 MultiplayerForm w = ((MultiplayerForm)Parent);
                 w.CloseAll = true;
                 w.CloseSlow();
-                Utils.MainForm.NewGame((SudokuEngine)data);
                 Utils.IsMultiplayerMode = true;
+                Utils.MainForm.NewGame((SudokuEngine)data);
             }
             else
             {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 
 namespace Sudoku.View
 {
@@ -35,8 +35,7 @@ namespace Sudoku.View
 
         void _uiTextLabel_ForeColorChanged(object sender, EventArgs e)
         {
-            if (Model.Utils.Settings.Skin == BitmapLoader.SkinEnum.Default ||
-                Model.Utils.Settings.Skin == BitmapLoader.SkinEnum.Japan)
+            if (Model.Utils.Settings.Skin == BitmapLoader.SkinEnum.Japan)
             {
                 _uiTextLabel.ForeColor = Color.Black;
             }

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Sudoku.BitmapLoader;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 
 namespace Sudoku.View
 {

@@ -1,6 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 
 namespace Sudoku.BitmapLoader
 {

@@ -103,7 +103,7 @@ namespace Sudoku.View
 			this.BackgroundImage = BitmapFactory.Instance.MenuBackground;
 			FontFactory.Instance.SetFontOnControl(this);
 			this.Size = BitmapFactory.Instance.MenuBackground.Size;
-			if (Sudoku.Model.Utils.Settings.Skin == SkinEnum.Standard || Sudoku.Model.Utils.Settings.Skin == SkinEnum.Japan)
+			if (Sudoku.Model.Utils.Settings.Skin == SkinEnum.Japan)
 			{
 				_uiClientRadioButton.ForeColor = Color.Black;
 				_uiServerRadioButton.ForeColor = Color.Black;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 
 namespace Sudoku.Model
 {

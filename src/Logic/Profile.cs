@@ -1,5 +1,5 @@
 using System;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 using Sudoku.BitmapLoader;
 
 namespace Sudoku.Model

@@ -21,7 +21,7 @@ namespace Sudoku.View
             BackColor = Color.Transparent;
             _uiAcceptSudokuButton.Text=BitmapLoader.TxtFactory.Inst.ListenButtonName;
             _uiCancelSudokuButton.Text = BitmapLoader.TxtFactory.Inst.CancelButtonName;
-            if (Utils.Settings.Skin == BitmapLoader.SkinEnum.Western || Utils.Settings.Skin == BitmapLoader.SkinEnum.Japan)
+            if (Utils.Settings.Skin == BitmapLoader.SkinEnum.Japan)
             {
                 _uiDimensionLabel.ForeColor = Color.Black;
                 _uiChecBoxDescriptionLabel.ForeColor = Color.Black;
@@ -50,7 +50,7 @@ namespace Sudoku.View
         private void setActualSkin(Object sender, EventArgs e)
         {
             BitmapLoader.FontFactory.Instance.SetFontOnControl(this);
-            if (Utils.Settings.Skin == BitmapLoader.SkinEnum.Western || Utils.Settings.Skin == BitmapLoader.SkinEnum.Japan)
+            if (Utils.Settings.Skin == BitmapLoader.SkinEnum.Japan)
             {
                 _uiChecBoxDescriptionLabel.ForeColor = Color.Black;
                 _uiDimensionLabel.ForeColor = Color.Black;
@@ -199,11 +199,13 @@ namespace Sudoku.View
 
         private void startServer()
         {
+            Server.RegisterServer();
             Utils.Client = new Client("localhost", true, Utils.Settings.PlayerName);
             Utils.Client.NewClientSubscribed += OnNewClientSubscribed;
             Utils.Client.CloseAllForStarting +=serverEngine_CloseAllForStarting;
             _server = Utils.Client.Server;
             _server.Reset();
+            Utils.Client.Subscribe();
         }
 
         private void startGame()
@@ -241,7 +243,7 @@ namespace Sudoku.View
         private void _uiCancelSudokuButton_Click(Object sender, EventArgs e)
         {
             if (_server != null)
-                _server.Disconnect();
+                Utils.Client.Disconnect();
             (Parent as MultiplayerForm).CloseSlow();
         }
 
@@ -252,8 +254,8 @@ namespace Sudoku.View
                 var par = Parent as MultiplayerForm;
                 par.CloseAll = true;
                 par.CloseSlow();
-                Utils.MainForm.NewGame(data as SudokuEngine);
                 Utils.IsMultiplayerMode = true;
+                Utils.MainForm.NewGame(data as SudokuEngine);
             }
             else
             {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Sudoku.BitmapLoader;
 using Sudoku.Model;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 
 namespace Sudoku.View
 {
@@ -278,9 +278,6 @@ namespace Sudoku.View
 			{
 				switch (Sudoku.Model.Utils.Settings.Skin)
 				{
-					case SkinEnum.NintendoDS:
-						break;
-						
 					case SkinEnum.OldEnglish:
 						_uiTextLabel.ForeColor = System.Drawing.Color.Gray;
 						break;

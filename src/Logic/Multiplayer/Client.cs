@@ -6,11 +6,11 @@ using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
 using System.Windows.Forms;
 using Sudoku.Model;
-using Sudoku.Model.Utils;
+using static Sudoku.Model.Utils;
 
 namespace Sudoku.Model.Multiplayer
 {
-    public class Client
+    public class Client : MarshalByRefObject
     {
         private Server _server;
         private Guid _id;
@@ -201,6 +201,12 @@ namespace Sudoku.Model.Multiplayer
         public bool IsWrongSubscribed
         {
             get{ return _isWrongSubscribed; }
+        }
+
+        // the client is called back by the server for the whole game
+        public override object InitializeLifetimeService()
+        {
+            return null;
         }
     }
 }

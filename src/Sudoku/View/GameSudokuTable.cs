@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Sudoku.BitmapLoader;
-using Sudoku.View.InnerControls;
 using Sudoku.Model;
 
 namespace Sudoku.View

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Sudoku.View.BaseForms;
-using Sudoku.View.InnerControls;
 using Sudoku.BitmapLoader;
 using Sudoku.Model;
 

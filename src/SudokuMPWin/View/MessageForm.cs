@@ -133,8 +133,8 @@ namespace Sudoku.View
 			if (!this.IsShowing)
 				return;
 
-			this.DialogResult = DialogResult.Yes;
 			this.CloseSlow();
+			this.DialogResult = DialogResult.Yes;
 		}
 
 		private void _uiNoButton_Click(object sender, System.EventArgs e)
@@ -142,8 +142,8 @@ namespace Sudoku.View
 			if (!this.IsShowing)
 				return;
 
-			this.DialogResult = DialogResult.No;
 			this.CloseSlow();
+			this.DialogResult = DialogResult.No;
 		}
 
 		

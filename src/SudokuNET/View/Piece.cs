@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using Sudoku.BitmapLoader;
-using Sudoku.Logics;
 using Sudoku.Model;
 
 namespace Sudoku.View

@@ -11,7 +11,7 @@ namespace Sudoku.BitmapLoader
 	public class ScreenShoter
 	{
 		[DllImport("gdi32.dll")] 
-		private static extern bool BitBlt( int hdcDest, int nXDest, int nYDest, int nWidth, int nHeight, int hdcSrc, int nXSrc, int nYSrc, int dwRop );
+		private static extern bool BitBlt( IntPtr hdcDest, int nXDest, int nYDest, int nWidth, int nHeight, IntPtr hdcSrc, int nXSrc, int nYSrc, int dwRop );
 
 		public static Image GetScreenShot(Control imageSource)
 		{
@@ -21,7 +21,7 @@ namespace Sudoku.BitmapLoader
 			Graphics screenShotGraf = Graphics.FromImage(screenShotBitmap);
 			IntPtr hdc1 = screenGraf.GetHdc();
 			IntPtr hdc2 = screenShotGraf.GetHdc();
-			BitBlt(hdc2.ToInt32(), 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc1.ToInt32(), 0, 0, 0x00CC0020 );
+			BitBlt(hdc2, 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc1, 0, 0, 0x00CC0020 );
 			screenGraf.ReleaseHdc(hdc1);
 			screenShotGraf.ReleaseHdc(hdc2);
 			return screenShotBitmap;

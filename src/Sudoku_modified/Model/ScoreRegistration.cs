@@ -48,6 +48,7 @@ namespace Sudoku.Model
         public long Ticks
         {
             get {return _time.Ticks;}
+            set {_time = new TimeSpan(value);}
         }
 		
 		[XmlIgnore]

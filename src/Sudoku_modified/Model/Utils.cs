@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Sudoku.Model.Multiplayer; 
 using Sudoku.BitmapLoader;
+using Sudoku.View;
 
 namespace Sudoku.Model
 {

@@ -27,6 +27,7 @@ namespace Sudoku.Utilities
 		public const int HC_ACTION       = 0;
 		public const int WH_CALLWNDPROC  = 4;
 		public const int GWL_WNDPROC     = (-4);
+		public const int PRF_NONCLIENT = 0x00000002;
 		public const int PRF_CLIENT = 0x00000004;
 		public const int PRF_ERASEBKGND =     0x00000008;
 
