@@ -30,6 +30,11 @@ namespace Sudoku.Tests
             Directory.SetCurrentDirectory(folder);
         }
 
+        /// <summary>Nothing but the static constructor: the tests' own current folder.</summary>
+        public static void InTestFolder()
+        {
+        }
+
         public static void Run(Action test)
         {
             _failure = null;
@@ -79,8 +84,12 @@ namespace Sudoku.Tests
             if (form == null)
                 return;
             Action<Form> answer = _dialogs.Dequeue().Value;
-            try { answer(form); }
-            catch (Exception ex) { _failure = _failure ?? ex; }
+            // run outside the timer's tick, so that a dialog that the answer opens is answered too
+            form.BeginInvoke((MethodInvoker)delegate
+            {
+                try { answer(form); }
+                catch (Exception ex) { _failure = _failure ?? ex; }
+            });
         }
 
         public static void Pump(int milliseconds)
