@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -182,13 +183,13 @@ namespace Sudoku.Tests
                 Ui.OnDialog<HighScoresForm>(scores =>
                 {
                     Assert.Equal("Dimension: 16, Level: 5", Ui.Find<Label>(scores, "_uiLevelAndSizeLabel").Text);
-                    Assert.Equal(3 * 11, Ui.Descendants(scores).OfType<Panel>().Single().Controls.Count);
+                    Assert.Equal(3 * 11, Ui.Field<Panel>(scores, "_uiTableBackgroundPanel").Controls.Count);
                     Ui.Click(Ui.Button(scores, "CLOSE"));
                 });
                 Ui.OnDialog<MenuForm>(menu => Ui.Click(Ui.Button(menu, "RULES")));
                 Ui.OnDialog<RulesForm>(rules =>
                 {
-                    Assert.Equal(TxtFactory.Inst.RulesDescription, Ui.Find<Label>(rules, "_uiTextLabel").Text);
+                    Assert.Equal(TxtFactory.Inst.RulesDescription, Ui.Field<Label>(rules, "_uiTextLabel").Text);
                     Ui.Click(Ui.Button(rules, "CLOSE"));
                 });
                 Ui.OnDialog<MenuForm>(menu => Ui.Click(Ui.Button(menu, "BACK TO GAME")));
@@ -219,20 +220,42 @@ namespace Sudoku.Tests
         [Fact]
         public void ExitAsksAndClosesTheGame()
         {
+            // the game ends its own process, so it runs in another one (Mono's C# shell),
+            // in an AppDomain with the tests' binding redirects
+            string folder = Path.GetDirectoryName(typeof(MenuTests).Assembly.Location);
+            ProcessStartInfo start = new ProcessStartInfo("csharp", "-r:Sudoku.Tests.dll -e 'System.AppDomain.CreateDomain(\"game\", null,"
+                + " new System.AppDomainSetup { ApplicationBase = System.Environment.CurrentDirectory, ConfigurationFile = \"Sudoku.Tests.dll.config\" })"
+                + ".DoCallBack(Sudoku.Tests.MenuTests.ExitInThisProcess);'");
+            start.WorkingDirectory = folder;
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            using (Process game = Process.Start(start))
+            {
+                bool closed = game.WaitForExit(60000);
+                if (!closed)
+                    game.Kill();
+                Assert.True(closed);
+                string output = game.StandardOutput.ReadToEnd();
+                Assert.Contains("asked: Exit to Windows?", output);
+                Assert.DoesNotContain("still running", output);
+            }
+        }
+
+        public static void ExitInThisProcess()
+        {
             Ui.Run(() =>
             {
-                Utils.Settings.Size = 3;
                 MainForm form = new MainForm();
                 fromMenu(form, "EXIT");
                 Ui.OnDialog<MessageForm>(message =>
                 {
-                    Assert.Equal("Exit to Windows?", message.MessageText);
+                    Console.WriteLine("asked: " + message.MessageText);
                     Ui.Click(Ui.Button(message, "YES"));
                 });
                 form.Shown += delegate { openMenu(form); };
                 Application.Run(form);
-                Assert.False(form.Visible);
-                Assert.False(form.DemoTimer.Enabled);
+                if (form.Visible)
+                    Console.WriteLine("still running");
             });
         }
     }

@@ -22,6 +22,12 @@ namespace Sudoku.Tests
         private static readonly Queue<KeyValuePair<Type, Action<Form>>> _dialogs = new Queue<KeyValuePair<Type, Action<Form>>>();
         private static Exception _failure;
 
+        /// <summary>The first failure in an answer to a dialog, if any.</summary>
+        public static Exception Failure
+        {
+            get { return _failure; }
+        }
+
         static Ui()
         {
             // Settings.xml and HighScores.xml are written in the current folder
@@ -45,7 +51,7 @@ namespace Sudoku.Tests
                 try { test(); }
                 catch (Exception e) { _failure = _failure ?? e; }
                 timer.Stop();
-                if (Utils.MainForm != null)
+                if (Utils.MainForm != null && Utils.MainForm.DemoTimer != null)
                     Utils.MainForm.DemoTimer.Stop();
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     form.Dispose();
@@ -88,7 +94,12 @@ namespace Sudoku.Tests
             form.BeginInvoke((MethodInvoker)delegate
             {
                 try { answer(form); }
-                catch (Exception ex) { _failure = _failure ?? ex; }
+                catch (Exception ex)
+                {
+                    _failure = _failure ?? ex;
+                    if (form is BaseForm)
+                        ((BaseForm)form).CloseSlow();
+                }
             });
         }
 

@@ -91,6 +91,8 @@ namespace Sudoku.Model.Multiplayer
             return null;
         }
 
+        // one way: the call closes the very channel that it came on
+        [System.Runtime.Remoting.Messaging.OneWay]
         public void Disconnect()
         {
             ChannelServices.UnregisterChannel(_channel);
