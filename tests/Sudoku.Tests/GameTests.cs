@@ -149,7 +149,7 @@ namespace Sudoku.Tests
                 });
                 Ui.OnDialog<MenuForm>(menu => Ui.Click(Ui.Button(menu, "BACK TO GAME")));
 
-                Ui.Pump(1100);
+                Assert.True(Ui.PumpUntil(() => Ui.Field<Label>(form.GamePanel, "_uiGameTimeLabel").Text == "00:00:01"));
                 for (int x = 0; x < 4; x++)
                     for (int y = 0; y < 4; y++)
                         if (sudoku.ActualVersion[x, y] == 0)

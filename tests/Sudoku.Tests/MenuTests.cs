@@ -225,7 +225,7 @@ namespace Sudoku.Tests
             string folder = Path.GetDirectoryName(typeof(MenuTests).Assembly.Location);
             ProcessStartInfo start = new ProcessStartInfo("csharp", "-r:Sudoku.Tests.dll -e 'System.AppDomain.CreateDomain(\"game\", null,"
                 + " new System.AppDomainSetup { ApplicationBase = System.Environment.CurrentDirectory, ConfigurationFile = \"Sudoku.Tests.dll.config\" })"
-                + ".DoCallBack(Sudoku.Tests.MenuTests.ExitInThisProcess);'");
+                + ".DoCallBack(Sudoku.Tests.ExitJob.Run);'");
             start.WorkingDirectory = folder;
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
@@ -240,19 +240,25 @@ namespace Sudoku.Tests
                 Assert.DoesNotContain("still running", output);
             }
         }
+    }
 
-        public static void ExitInThisProcess()
+    /// <summary>
+    /// The EXIT job, run in a process of its own.
+    /// </summary>
+    public static class ExitJob
+    {
+        public static void Run()
         {
             Ui.Run(() =>
             {
                 MainForm form = new MainForm();
-                fromMenu(form, "EXIT");
+                Ui.OnDialog<MenuForm>(menu => Ui.Click(Ui.Button(menu, "EXIT")));
                 Ui.OnDialog<MessageForm>(message =>
                 {
                     Console.WriteLine("asked: " + message.MessageText);
                     Ui.Click(Ui.Button(message, "YES"));
                 });
-                form.Shown += delegate { openMenu(form); };
+                form.Shown += delegate { Ui.Click(Ui.Find<SudokuButton>(form.GamePanel, "_uiMenuButton")); };
                 Application.Run(form);
                 if (form.Visible)
                     Console.WriteLine("still running");
