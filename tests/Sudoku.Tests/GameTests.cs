@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Sudoku.BitmapLoader;
 using Sudoku.Model;
 using Sudoku.View;
 using Xunit;
@@ -15,13 +14,6 @@ namespace Sudoku.Tests
     /// </summary>
     public class GameTests
     {
-        private static Point cell(GamePanel panel, int x, int y)
-        {
-            GameSudokuTable table = Ui.Field<GameSudokuTable>(panel, "_gameSudokuTable");
-            int side = BitmapFactory.Instance.StaticPieces[0].Width;
-            return table.PointToScreen(new Point(8 + x * (side + 1) + side / 2, 8 + y * (side + 1) + side / 2));
-        }
-
         private static void drag(Piece piece, Point to)
         {
             Ui.Mouse(piece, "OnMouseDown", MouseButtons.Left, Ui.Center(piece));
@@ -55,7 +47,7 @@ namespace Sudoku.Tests
                 Point free = freeCell(sudoku);
                 int number = sudoku.GeneratedGameTable[free.X, free.Y];
                 Piece piece = inBasket(panel, number);
-                drag(piece, cell(panel, free.X, free.Y));
+                drag(piece, Ui.Cell(panel, free.X, free.Y));
                 Assert.True(piece.IsInGame);
                 Assert.Equal(number, sudoku.ActualVersion[free.X, free.Y]);
                 int scores = sudoku.Scores;
@@ -64,7 +56,7 @@ namespace Sudoku.Tests
 
                 // onto the taken cell
                 Piece other = Ui.All<Piece>(panel).First(p => p.PieceType == PieceType.Dynamic && !p.IsInGame);
-                drag(other, cell(panel, free.X, free.Y));
+                drag(other, Ui.Cell(panel, free.X, free.Y));
                 Assert.False(other.IsInGame);
                 Assert.Equal(other.BasketLocation, other.Location);
                 Assert.Equal(number, sudoku.ActualVersion[free.X, free.Y]);
@@ -74,7 +66,7 @@ namespace Sudoku.Tests
                 Point next = Enumerable.Range(0, 81).Select(i => new Point(i / 9, i % 9)).First(c =>
                     sudoku.ActualVersion[c.X, c.Y] == 0 && (clashing = Ui.All<Piece>(panel).FirstOrDefault(p => !p.IsInGame
                         && p.PieceType == PieceType.Dynamic && Enumerable.Range(0, 9).Any(x => sudoku.ActualVersion[x, c.Y] == p.Number))) != null);
-                drag(clashing, cell(panel, next.X, next.Y));
+                drag(clashing, Ui.Cell(panel, next.X, next.Y));
                 Assert.Equal(clashing.BasketLocation, clashing.Location);
                 Assert.Equal(0, sudoku.ActualVersion[next.X, next.Y]);
                 Assert.Equal(scores, sudoku.Scores);
@@ -109,7 +101,7 @@ namespace Sudoku.Tests
                 free = freeCell(sudoku);
                 int[] left = sudoku.HowManyHidden();
                 Ui.OnDialog(choose);
-                Ui.Mouse(table, "OnMouseUp", MouseButtons.Right, cell(panel, free.X, free.Y));
+                Ui.Mouse(table, "OnMouseUp", MouseButtons.Right, Ui.Cell(panel, free.X, free.Y));
                 Assert.Equal(Enumerable.Range(1, 9).Where(n => left[n - 1] > 0), offered);
                 Assert.Equal(sudoku.GeneratedGameTable[free.X, free.Y], sudoku.ActualVersion[free.X, free.Y]);
                 Assert.Contains(Ui.All<Piece>(panel), p => p.IsInGame && p.InGamePosition == free);
@@ -120,7 +112,7 @@ namespace Sudoku.Tests
                     Enumerable.Range(0, 9).All(i => sudoku.ActualVersion[free.X, i] != n && sudoku.ActualVersion[i, free.Y] != n
                         && sudoku.ActualVersion[free.X / 3 * 3 + i / 3, free.Y / 3 * 3 + i % 3] != n)).ToArray();
                 Ui.OnDialog(choose);
-                Ui.Mouse(table, "OnMouseUp", MouseButtons.Right, cell(panel, free.X, free.Y));
+                Ui.Mouse(table, "OnMouseUp", MouseButtons.Right, Ui.Cell(panel, free.X, free.Y));
                 Assert.Equal(fit, offered);
                 Assert.Equal(sudoku.GeneratedGameTable[free.X, free.Y], sudoku.ActualVersion[free.X, free.Y]);
             });

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Sudoku.BitmapLoader;
 using Sudoku.Model;
 using Sudoku.Model.Multiplayer;
 using Sudoku.View;
@@ -187,10 +186,8 @@ namespace Sudoku.Tests
                 SudokuEngine sudoku = _form.Sudoku;
                 int number = sudoku.GeneratedGameTable[cell.X, cell.Y];
                 Ui.OnDialog<SudokuContextMenu>(menu => Ui.Click(Ui.All<Piece>(menu).Single(p => p.Number == number)));
-                GameSudokuTable table = Ui.Field<GameSudokuTable>(_form.GamePanel, "_gameSudokuTable");
-                int side = BitmapFactory.Instance.StaticPieces[0].Width;
-                Ui.Mouse(table, "OnMouseUp", MouseButtons.Right,
-                    table.PointToScreen(new Point(8 + cell.X * (side + 1) + side / 2, 8 + cell.Y * (side + 1) + side / 2)));
+                Ui.Mouse(Ui.Field<GameSudokuTable>(_form.GamePanel, "_gameSudokuTable"), "OnMouseUp", MouseButtons.Right,
+                    Ui.Cell(_form.GamePanel, cell.X, cell.Y));
                 return sudoku.ActualVersion[cell.X, cell.Y] == number;
             });
         }

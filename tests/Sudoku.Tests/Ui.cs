@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Sudoku.BitmapLoader;
 using Sudoku.Model;
 using Sudoku.View;
 using Xunit;
@@ -148,6 +149,14 @@ namespace Sudoku.Tests
             Cursor.Position = screen;
             Point client = control.PointToClient(screen);
             Invoke(control, method, new MouseEventArgs(button, 1, client.X, client.Y, 0));
+        }
+
+        /// <summary>The middle of the board's cell (x, y) on the screen.</summary>
+        public static Point Cell(GamePanel panel, int x, int y)
+        {
+            GameSudokuTable table = Field<GameSudokuTable>(panel, "_gameSudokuTable");
+            int side = BitmapFactory.Instance.StaticPieces[0].Width;
+            return table.PointToScreen(new Point(8 + x * (side + 1) + side / 2, 8 + y * (side + 1) + side / 2));
         }
 
         public static Point Center(Control control)

@@ -1,3 +1,7 @@
+using System.Drawing;
+using System.IO;
+using Sudoku.Model;
+
 namespace Sudoku.BitmapLoader
 {
     #region SKIN ENUM
@@ -11,13 +15,6 @@ namespace Sudoku.BitmapLoader
         Japan
     }
     #endregion
-}
-
-namespace Sudoku.BitmapLoader
-{
-    using System.Drawing;
-    using System.IO;
-    using Sudoku.Model;
 
     /// <summary>
     /// Loads the images of one skin from data/skins/&lt;skin&gt;/ beside the program
