@@ -103,7 +103,7 @@ namespace Sudoku.View
 
             FontFactory.Instance.SetFontOnControl(this);
             _uiEnterTextTextBox.Font = new Font(_uiEnterTextTextBox.Font.FontFamily, _uiEnterTextTextBox.Font.Size - 1, _uiEnterTextTextBox.Font.Style, _uiEnterTextTextBox.Font.Unit);
-            _uiChatTextBox.Font = new Font(_uiEnterTextTextBox.Font.FontFamily, _uiEnterTextTextBox.Font.Size - 1, _uiEnterTextTextBox.Font.Style, _uiEnterTextTextBox.Font.Unit);
+            _uiChatTextBox.Font = new Font(_uiChatTextBox.Font.FontFamily, _uiChatTextBox.Font.Size - 1, _uiChatTextBox.Font.Style, _uiChatTextBox.Font.Unit);
             _uiEnterTextTextBox.ForeColor = FontFactory.Instance.ChatColor;
             _uiChatTextBox.ForeColor = FontFactory.Instance.ChatColor;
             _uiEnterTextTextBox.BackColor = FontFactory.Instance.ChatBackColor;

@@ -59,6 +59,7 @@ namespace Sudoku.View
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+            Settings.SkinChanged -= new EventHandler(setActualSkin);
 			if( disposing )
 			{
 				if(components != null)
@@ -188,11 +189,9 @@ namespace Sudoku.View
         {
             _uiAcceptSudokuButton.Enabled = false;
 
-            string serverName;
-            if (_uiServerNameTextBox.Text.Length == 0)
+            string serverName = _uiAutoSerwerRadioButton.Checked ? _uiServersComboBox.Text : _uiServerNameTextBox.Text;
+            if (serverName.Length == 0)
                 serverName = "localhost";
-            else
-                serverName = _uiServerNameTextBox.Text;
             
             Utils.Client=new Client(serverName,false,Utils.Settings.PlayerName);            
 
@@ -221,6 +220,8 @@ namespace Sudoku.View
         }
         private void _uiAutoSerwerRadioButton_CheckedChanged(object sender, EventArgs e)
         {
+            if (!_uiAutoSerwerRadioButton.Checked)
+                return;
             _uiServersComboBox.Enabled = true;
             _uiServerNameTextBox.ReadOnly = true;
             Cursor.Current=Cursors.WaitCursor;

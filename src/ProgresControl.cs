@@ -52,6 +52,7 @@ namespace Sudoku.View
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            Model.Settings.SkinChanged -= new EventHandler(SetActualSkin);
             if (disposing)
             {
                 if (components != null)

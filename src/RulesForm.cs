@@ -41,6 +41,7 @@ namespace Sudoku.View
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            Model.Settings.SkinChanged -= new EventHandler(setActualSkin);
             if (disposing)
             {
                 if (components != null)

@@ -21,7 +21,7 @@ int waveOutSetVolume(void *device, unsigned int value)
     return 0;
 }
 
-long long mciSendStringA(const char *command, char *result, long long length, long long callback)
+int mciSendStringA(const char *command, char *result, unsigned int length, void *callback)
 {
     return 0;
 }

@@ -45,6 +45,7 @@ namespace Sudoku.View
 		
 		protected override void Dispose(bool disposing)
 		{
+			Sudoku.Model.Settings.SkinChanged -= new EventHandler(setActualSkin);
 			if (disposing && components != null)
 			{
 				components.Dispose();
@@ -119,6 +120,7 @@ namespace Sudoku.View
 				if (c is ServerSettingsForm || c is ClientSettingsForm)
 				{
 					this.Controls.Remove(c);
+					c.Dispose();
 					break;
 				}
 			}

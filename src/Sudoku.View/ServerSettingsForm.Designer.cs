@@ -15,6 +15,7 @@ namespace Sudoku.View
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            Sudoku.Model.Settings.SkinChanged -= setActualSkin;
             if (disposing)
             {
                 if (components != null)

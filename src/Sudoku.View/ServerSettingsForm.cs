@@ -96,6 +96,8 @@ namespace Sudoku.View
                 Pen pen = new Pen(p, 4.0F);
 
                 graphics.DrawRectangle(pen, 2, 2, 68, 68);
+                pen.Dispose();
+                p.Dispose();
             }
         }
 

@@ -53,16 +53,24 @@ namespace Sudoku.View
 		
 		private void setActualSkin(object sender, EventArgs e)
 		{
+			Image normal = _normal, pressed = _pressed, rollover = _rollover;
 			_normal = BitmapFactory.Instance.ButtonNormal;
 			_pressed = BitmapFactory.Instance.ButtonDown;
 			_rollover = _normal;
 	
 			OnSizeChanged(e);
 			refreshEnabled();
+			if (normal != null) // the copies of the last skin
+			{
+				normal.Dispose();
+				pressed.Dispose();
+				rollover.Dispose();
+			}
 		}
 		
 		protected override void Dispose( bool disposing )
 		{
+			Sudoku.Model.Settings.SkinChanged -= new System.EventHandler(setActualSkin);
 			if( disposing )
 			{
 				if(components != null)
@@ -106,9 +114,11 @@ namespace Sudoku.View
 			
 			if(_normal != null)
 			{
-				_normal = new Bitmap(_normal,Size);
-				_pressed = new Bitmap(_pressed,Size);
-				_rollover = new Bitmap(_rollover, Size);
+				// scaled from the skin's own images; the copies of the last size go
+				Image normal = _normal, pressed = _pressed, rollover = _rollover;
+				_normal = new Bitmap(BitmapFactory.Instance.ButtonNormal,Size);
+				_pressed = new Bitmap(BitmapFactory.Instance.ButtonDown,Size);
+				_rollover = new Bitmap(BitmapFactory.Instance.ButtonNormal, Size);
 				
 				if (_isEnabled)
 				{
@@ -119,6 +129,12 @@ namespace Sudoku.View
 					drawPressed();
 				}
 				setLabelPosition();
+				if (normal != BitmapFactory.Instance.ButtonNormal)
+				{
+					normal.Dispose();
+					pressed.Dispose();
+					rollover.Dispose();
+				}
 			}
 		}
 		

@@ -51,6 +51,7 @@ namespace Sudoku.View
 
 		protected override void Dispose( bool disposing )
 		{
+			Settings.SkinChanged -= new System.EventHandler(setActualSkin);
 			if( disposing )
 			{
 				if(components != null)

@@ -49,6 +49,12 @@ namespace Sudoku.View
 			Size = BitmapFactory.Instance.PiecesBasket.Size;
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			Settings.SkinChanged -= new EventHandler(setActualSkin);
+			base.Dispose(disposing);
+		}
+
 		private void InitializeComponent()
 		{
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);

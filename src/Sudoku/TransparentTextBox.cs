@@ -45,8 +45,14 @@ namespace Sudoku.View
 					Graphics gDestination = Graphics.FromImage(bitmapFinal);
 					gDestination.DrawImage(bitmap, rectangle, 0, 0, ClientRectangle.Width, ClientRectangle.Height, GraphicsUnit.Pixel, imageAttributes);
 					gDestination.Dispose();
+					imageAttributes.Dispose();
+					bitmap.Dispose();
 					
+					Image oldImage = pictureBox.Image;
 					pictureBox.Image = (Image)bitmapFinal.Clone();
+					bitmapFinal.Dispose();
+					if (oldImage != null)
+						oldImage.Dispose();
 					break;
 
 				case WM_HSCROLL :

@@ -115,6 +115,8 @@ namespace Sudoku.Tests
                 Ui.Mouse(table, "OnMouseUp", MouseButtons.Right, Ui.Cell(panel, free.X, free.Y));
                 Assert.Equal(fit, offered);
                 Assert.Equal(sudoku.GeneratedGameTable[free.X, free.Y], sudoku.ActualVersion[free.X, free.Y]);
+                // the closed menus are let go: no later skin change reaches them
+                Assert.DoesNotContain(Ui.SkinListeners(), l => l is SudokuContextMenu);
             });
         }
 
@@ -187,6 +189,7 @@ namespace Sudoku.Tests
                 Ui.Invoke(Ui.Find<SudokuButton>(form.GamePanel, "_uiMenuButton"), "OnKeyUp", new KeyEventArgs(Keys.Escape));
                 Assert.NotSame(sudoku, form.Sudoku);
                 Assert.True(form.GamePanel.Timer.Enabled);
+                Assert.DoesNotContain(Ui.SkinListeners(), l => l is MessageForm);
             });
         }
     }

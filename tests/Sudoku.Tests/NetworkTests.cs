@@ -73,7 +73,7 @@ namespace Sudoku.Tests
                 Player.Eventually(() => host.Players[3] == "P4", "four players");
 
                 guest.OpenMultiplayer(false);
-                guest.Connect("localhost");
+                guest.ConnectFound("localhost");
                 Player.Eventually(() => guest.Console.Contains("Serwer odmawia połączenia."), "the fifth is refused");
                 Assert.Equal(new[] { "Host", "P2", "P3", "P4" }, host.Players);
                 guest.Click("CANCEL");

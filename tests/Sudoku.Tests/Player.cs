@@ -99,6 +99,22 @@ namespace Sudoku.Tests
             Click("CONNECT");
         }
 
+        /// <summary>Connects to the server chosen in the list of servers found, with another address left in the text box.</summary>
+        public void ConnectFound(string server)
+        {
+            on(() =>
+            {
+                ClientSettingsForm settings = inSettings<ClientSettingsForm>();
+                Ui.Field<TextBox>(settings, "_uiServerNameTextBox").Text = "nohost.invalid";
+                Ui.Field<RadioButton>(settings, "_uiAutoSerwerRadioButton").Checked = true;
+                ComboBox found = Ui.Field<ComboBox>(settings, "_uiServersComboBox");
+                found.Items.Add(server);
+                found.SelectedIndex = 0;
+                return null;
+            });
+            Click("CONNECT");
+        }
+
         /// <summary>Another player on the host's machine, who joins the host's server.</summary>
         public bool Subscribe(string name)
         {

@@ -197,6 +197,13 @@ namespace Sudoku.Tests
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
+        /// <summary>Who listens to Settings.SkinChanged now.</summary>
+        public static object[] SkinListeners()
+        {
+            Delegate handlers = (Delegate)typeof(Settings).GetField("SkinChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            return handlers == null ? new object[0] : handlers.GetInvocationList().Select(d => d.Target).ToArray();
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();

@@ -30,7 +30,7 @@ namespace Sudoku.Model.Multiplayer
         }
         public void Reset()
         {
-            _clients = new ArrayList();
+            _clients = ArrayList.Synchronized(new ArrayList()); // called on the pool threads of remoting
         }
 
         public void SubscribeClient(Client client)
@@ -60,9 +60,10 @@ namespace Sudoku.Model.Multiplayer
 
         public void SendObjectToAll(Actions action, object obj)
         {
-            for(int i=_clients.Count-1; i >= 0; i--)
+            object[] clients = _clients.ToArray(); // the list may change while the calls go out
+            for(int i=clients.Length-1; i >= 0; i--)
             {
-                Client c = (Client)_clients[i];
+                Client c = (Client)clients[i];
                 c.CatchObject(action, obj);
             }
         }

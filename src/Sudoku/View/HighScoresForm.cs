@@ -149,7 +149,10 @@ namespace Sudoku.View
 			{
 				size = g.MeasureString( label.Text , label.Font, new SizeF( HighScoresForm.MAX_LENGTH, 20 ) );
 				if( size.Width < label.Width )
+				{
+					g.Dispose();
 					return;
+				}
 				
 				if( firstInteration )
 				{

@@ -28,18 +28,24 @@ namespace Sudoku.View
 
 		private void setActualSkin (object sender, EventArgs e)
 		{
+            Image oldImage = this.BackgroundImage;
             this.BackgroundImage = new Bitmap (BitmapFactory.Instance.Message, this.Size);
+            if (oldImage != null)
+                oldImage.Dispose();
 			FontFactory.Instance.SetFontOnControl (this);
 		}
 
 		protected override void Dispose( bool disposing )
 		{
+			Settings.SkinChanged -= new EventHandler(this.setActualSkin);
 			if( disposing )
 			{
 				if (components != null) 
 				{
 					components.Dispose();
 				}
+				if (BackgroundImage != null)
+					BackgroundImage.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -125,7 +131,9 @@ namespace Sudoku.View
 				dialog._uiYesButton.Visible = false;
 			}
             
-			return dialog.ShowDialog (Utils.MainForm);
+			DialogResult result = dialog.ShowDialog (Utils.MainForm);
+			dialog.Dispose();
+			return result;
 		}
 
 		private void _uiYesButton_Click(object sender, System.EventArgs e)

@@ -63,7 +63,10 @@ namespace Sudoku.View
 
 		private void setActualSkin (object sender, EventArgs e)
 		{
+			Image oldImage = this.BackgroundImage;
 			this.BackgroundImage = new Bitmap (BitmapFactory.Instance.Message, this.Size);
+			if (oldImage != null)
+				oldImage.Dispose();
 			FontFactory.Instance.SetFontOnControl (this);
 		}
 

@@ -178,7 +178,8 @@ namespace Sudoku.View
 		private void _pictureBox_Paint(object sender, PaintEventArgs e)
 		{
 			if ((int)((PictureBox)sender).Tag == _size)
-				e.Graphics.DrawRectangle(new Pen(FontFactory.Instance.FontColor, 4), 2, 2, 68, 68);
+				using (Pen pen = new Pen(FontFactory.Instance.FontColor, 4))
+					e.Graphics.DrawRectangle(pen, 2, 2, 68, 68);
 		}
 
 		private void _uiAcceptButton_Click(object sender, EventArgs e)

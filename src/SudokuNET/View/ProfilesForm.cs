@@ -361,6 +361,8 @@ namespace Sudoku.View
       {
         _selected.Text = _edited.Text;
         panel.Controls.Remove(_edited);
+        // disposed once its own KeyUp, which may end the editing, is over
+        BeginInvoke(new MethodInvoker(_edited.Dispose));
         _edited = null;
       }
     }

@@ -24,6 +24,8 @@ namespace Sudoku.BitmapLoader
 			BitBlt(hdc2, 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc1, 0, 0, 0x00CC0020 );
 			screenGraf.ReleaseHdc(hdc1);
 			screenShotGraf.ReleaseHdc(hdc2);
+			screenGraf.Dispose();
+			screenShotGraf.Dispose();
 			return screenShotBitmap;
 		}
 

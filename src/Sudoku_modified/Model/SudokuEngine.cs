@@ -23,6 +23,8 @@ namespace Sudoku.Model
 
 
 		private bool _suggestMoveEnabled = Utils.Settings.SuggestMoveEnabled;
+		// one generator for all attempts: a new time-seeded one repeats the same draws within a tick
+		private static Random _random = new Random();
 
 		//konstruktor
 		public SudokuEngine()
@@ -64,6 +66,8 @@ namespace Sudoku.Model
 					j++;
 				} 
 			} //po wyjœciu z pêtli, na planszy znajduje siê jakieœ rozwi¹zanie;
+			if(!generated) // no attempt gave a solution: no game on a board of zeros
+				throw new SudokuEngine.WrongSudokuException();
    
 			generateHiddenFileds();
 			generateActualVersion();
@@ -74,7 +78,7 @@ namespace Sudoku.Model
 		{
 			//generuje wartoœci nierozwi¹zanej planszy, i tkj jakoœ nie, w zwi¹zku z losowego generacja, nie zawsze daje szybkie rozwi¹zania
 			_generatedGameTable = new int[_length, _length];
-			Random rnd = new Random();
+			Random rnd = _random;
 			//zerowanie planszy
 			int i, j;
 			for(i = 0; i < _length; i++)
@@ -360,6 +364,8 @@ namespace Sudoku.Model
 		{
             //liczenie punktów przed usuniêciem figury z planszy
             setScores(position, false);
+			if (Utils.IsMultiplayerMode)
+				Utils.Client.Scores = _scores;
 			_actualVersion[position.X, position.Y] = 0;
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices; 
+using System.Text;
 using System.Windows.Forms;
 
 namespace Sudoku.Utilities
@@ -11,7 +12,7 @@ namespace Sudoku.Utilities
 	{
 		[DllImport("winmm.dll", SetLastError=true)]
 		#region WinMM 
-		private static extern long mciSendStringA(string lpstrCommand, string lpstrReturnString, long uReturnLength,long hwndCallback );
+		private static extern int mciSendStringA(string lpstrCommand, StringBuilder lpstrReturnString, int uReturnLength, IntPtr hwndCallback );
 		#endregion
 
 		private string _fileName = "";
@@ -41,17 +42,17 @@ namespace Sudoku.Utilities
 
 		public void StartPlaying()
 		{
-			mciSendStringA("stop MediaFile", "", 128, 0);
-			mciSendStringA("close MediaFile", "", 128, 0);
+			mciSendStringA("stop MediaFile", null, 0, IntPtr.Zero);
+			mciSendStringA("close MediaFile", null, 0, IntPtr.Zero);
 			string safeFileName = (_fileName ?? "").Replace("\"", "");
-			mciSendStringA("open \"" + safeFileName + "\" type mpegvideo alias MediaFile parent " + _form.Handle  + " style child", null, 0, 0);
-			mciSendStringA("put MediaFile window at " + _x + " " + _y + " 0 0", "", 128, 0);
-			mciSendStringA("play MediaFile wait", "", 128, 0);
+			mciSendStringA("open \"" + safeFileName + "\" type mpegvideo alias MediaFile parent " + _form.Handle  + " style child", null, 0, IntPtr.Zero);
+			mciSendStringA("put MediaFile window at " + _x + " " + _y + " 0 0", null, 0, IntPtr.Zero);
+			mciSendStringA("play MediaFile wait", null, 0, IntPtr.Zero);
 		}
 
 		public void StopPlaying()
 		{
-			mciSendStringA("close all", "", 128, 0);
+			mciSendStringA("close all", null, 0, IntPtr.Zero);
 		}
 	}
 }

@@ -613,7 +613,8 @@ namespace Sudoku.View
                 Point pos = findPlaceOnGameTableBasedOnCursor();
                 int locX = _frameBorder + pos.X * _PIECE_SIZE.Width + pos.X;
                 int locY = _frameBorder + pos.Y * _PIECE_SIZE.Height + pos.Y;
-                e.Graphics.DrawRectangle(new Pen(_colorOfFucusSquare),
+                using (Pen pen = new Pen(_colorOfFucusSquare))
+                    e.Graphics.DrawRectangle(pen,
                     locX - 1, locY - 1, _PIECE_SIZE.Width + 1, _PIECE_SIZE.Height + 1);
             }
         }
@@ -665,6 +666,7 @@ namespace Sudoku.View
             HighScoresForm hsForm = new HighScoresForm();
             hsForm.SelectScoreRegistration(tempRegistration);
             hsForm.ShowDialog(this);
+            hsForm.Dispose();
 
             ShowMenu(this, null);
         }
@@ -691,6 +693,8 @@ namespace Sudoku.View
                             Top + _gameSudokuTable.Top + e.Y - _context.Height / 2);
                         _context.ChoosedButton += context_ChoosedButton;
                         _context.ShowDialog();
+                        _context.Dispose();
+                        _context = null;
                 }
             }
         }
@@ -879,6 +883,7 @@ namespace Sudoku.View
         {
             Graphics g = label.CreateGraphics();
             SizeF sizeTxt = g.MeasureString(label.Text, label.Font, new SizeF(MAX_LENGTH, HEIGHT));
+            g.Dispose();
             label.Size = new Size((int)sizeTxt.Width + 1, (int)sizeTxt.Height + 1);
         }
         /// <summary>
