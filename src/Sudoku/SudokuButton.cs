@@ -53,19 +53,15 @@ namespace Sudoku.View
 		
 		private void setActualSkin(object sender, EventArgs e)
 		{
-			Image normal = _normal, pressed = _pressed, rollover = _rollover;
-			_normal = BitmapFactory.Instance.ButtonNormal;
-			_pressed = BitmapFactory.Instance.ButtonDown;
-			_rollover = _normal;
+			if (_normal == null) // later skins are scaled, and the last copies let go, in OnSizeChanged
+			{
+				_normal = BitmapFactory.Instance.ButtonNormal;
+				_pressed = BitmapFactory.Instance.ButtonDown;
+				_rollover = _normal;
+			}
 	
 			OnSizeChanged(e);
 			refreshEnabled();
-			if (normal != null) // the copies of the last skin
-			{
-				normal.Dispose();
-				pressed.Dispose();
-				rollover.Dispose();
-			}
 		}
 		
 		protected override void Dispose( bool disposing )
@@ -114,7 +110,7 @@ namespace Sudoku.View
 			
 			if(_normal != null)
 			{
-				// scaled from the skin's own images; the copies of the last size go
+				// scaled from the skin's own images; the copies of the last size or skin go
 				Image normal = _normal, pressed = _pressed, rollover = _rollover;
 				_normal = new Bitmap(BitmapFactory.Instance.ButtonNormal,Size);
 				_pressed = new Bitmap(BitmapFactory.Instance.ButtonDown,Size);
