@@ -78,7 +78,6 @@ namespace Sudoku.Model
 		{
 			//generuje wartoœci nierozwi¹zanej planszy, i tkj jakoœ nie, w zwi¹zku z losowego generacja, nie zawsze daje szybkie rozwi¹zania
 			_generatedGameTable = new int[_length, _length];
-			Random rnd = _random;
 			//zerowanie planszy
 			int i, j;
 			for(i = 0; i < _length; i++)
@@ -193,7 +192,7 @@ namespace Sudoku.Model
 					}
 					if(current>0)
 					{
-						draw = rnd.Next(1, current + 1);
+						draw = _random.Next(1, current + 1);
 						putNumberAtPositionAndDeleteFromHelper(optimumX, optimumY, GetNumberOnPosition(numberList[optimumX, optimumY], draw), numberList);
 					}
 					else

@@ -519,7 +519,7 @@ namespace Sudoku.View
             Utils.MainForm.Controls.Remove(pbox);
             pbox.Image.Dispose();
             pbox.Image = null;
-            ((Component)pbox).Dispose();
+            pbox.Dispose();
             pieceToMove.IsMoving = false;
 
         }
