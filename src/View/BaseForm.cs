@@ -17,10 +17,10 @@ namespace Sudoku.View
 		public BaseForm()
 		{
 			InitializeComponent();
-			Load +=new EventHandler(MenuForm_Load);
+			Load +=new EventHandler(BaseForm_Load);
 			_timer.Interval = 12;
 			KeyUp += new KeyEventHandler(_KeyUp);
-			Closing+=new CancelEventHandler(OptionsForm_Closing);
+			Closing+=new CancelEventHandler(BaseForm_Closing);
 			writeToFile("konstruktor");
 			SizeChanged+=new EventHandler(BaseForm_SizeChanged);
 		}
@@ -32,24 +32,24 @@ namespace Sudoku.View
 			}
 		}
 
-		private void OptionsForm_Closing(object sender, CancelEventArgs e)
+		private void BaseForm_Closing(object sender, CancelEventArgs e)
 		{
 			if(!_allowClose)
 				e.Cancel = true;
 		}
 
 
-		private void MenuForm_Load(object sender, EventArgs e)
+		private void BaseForm_Load(object sender, EventArgs e)
 		{
 			SlowShow();
 		}
 
 		protected override void Dispose( bool disposing )
 		{
-			Load -=new EventHandler(MenuForm_Load);
+			Load -=new EventHandler(BaseForm_Load);
 			_timer.Interval = 12;
 			KeyUp -= new KeyEventHandler(_KeyUp);
-			Closing -=new CancelEventHandler(OptionsForm_Closing);
+			Closing -=new CancelEventHandler(BaseForm_Closing);
 			if( disposing )
 			{
 				if(components != null)

@@ -21,7 +21,7 @@ namespace Sudoku.View
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 		private int _labelHeight = 24;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label _uiTitleLabel;
 		private int _lastY;
 		private System.Windows.Forms.Label _uiLevelAndSizeLabel;
 
@@ -32,7 +32,7 @@ namespace Sudoku.View
 			//
 			InitializeComponent();
 
-			this.label1.Text = TxtFactory.Inst.TopScoresName;
+			this._uiTitleLabel.Text = TxtFactory.Inst.TopScoresName;
 			this._uiCloseButton.Text = TxtFactory.Inst.CloseButtonName;
 
 			Settings.SkinChanged +=new EventHandler(setActualSkin);
@@ -211,7 +211,7 @@ namespace Sudoku.View
 		{
 			this._uiCloseButton = new SudokuButton();
 			this._uiTableBackgroundPanel = new System.Windows.Forms.Panel();
-			this.label1 = new System.Windows.Forms.Label();
+			this._uiTitleLabel = new System.Windows.Forms.Label();
 			this._uiLevelAndSizeLabel = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
@@ -234,15 +234,15 @@ namespace Sudoku.View
 			this._uiTableBackgroundPanel.Size = new System.Drawing.Size(408, 273);
 			this._uiTableBackgroundPanel.TabIndex = 2;
 			// 
-			// label1
+			// _uiTitleLabel
 			// 
-			this.label1.BackColor = System.Drawing.Color.Transparent;
-			this.label1.Location = new System.Drawing.Point(154, 8);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(192, 24);
-			this.label1.TabIndex = 3;
-			this.label1.Text = "TOP SCORES";
-			this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this._uiTitleLabel.BackColor = System.Drawing.Color.Transparent;
+			this._uiTitleLabel.Location = new System.Drawing.Point(154, 8);
+			this._uiTitleLabel.Name = "_uiTitleLabel";
+			this._uiTitleLabel.Size = new System.Drawing.Size(192, 24);
+			this._uiTitleLabel.TabIndex = 3;
+			this._uiTitleLabel.Text = "TOP SCORES";
+			this._uiTitleLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
 			// _uiLevelAndSizeLabel
 			// 
@@ -258,7 +258,7 @@ namespace Sudoku.View
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(500, 390);
-			this.Controls.Add(this.label1);
+			this.Controls.Add(this._uiTitleLabel);
 			this.Controls.Add(this._uiTableBackgroundPanel);
 			this.Controls.Add(this._uiCloseButton);
 			this.Controls.Add(this._uiLevelAndSizeLabel);

@@ -32,7 +32,7 @@ namespace Sudoku.View
 
     private TextBox _edited;
 
-    private Label label1;
+    private Label _uiTitleLabel;
 
     public ProfilesForm()
     {
@@ -46,7 +46,7 @@ namespace Sudoku.View
       _uiDeleteButton.Text = TxtFactory.Inst.DeleteButtonName;
       _uiChooseButton.Text = TxtFactory.Inst.ChooseButtonName;
       _uiCloseButton.Text = TxtFactory.Inst.CloseButtonName;
-      label1.Text = TxtFactory.Inst.ProfilesTitle;
+      _uiTitleLabel.Text = TxtFactory.Inst.ProfilesTitle;
 
       Settings.SkinChanged += new EventHandler(setActualSkin);
       setActualSkin(this, null);
@@ -97,37 +97,37 @@ namespace Sudoku.View
 
     public Label addProfile(Profile profile)
     {
-      Label textBox = new Label();
-      panel.Controls.Add(textBox);
-      textBox.BackColor = Color.Gray;
-      textBox.ForeColor = FontFactory.Instance.FontColor;
-      textBox.BorderStyle = BorderStyle.FixedSingle;
-      textBox.Location = new Point(0, _lastY + panel.AutoScrollPosition.Y);
-      textBox.Name = "textBox";
-      textBox.Size = new Size(panel.Width - 42, 26);
-      textBox.Font = FontFactory.Instance.CurrentFont;
-      textBox.TabIndex = 0;
-      textBox.Text = profile.Name;
-      textBox.Tag = profile;
-      textBox.TextAlign = ContentAlignment.MiddleCenter;
-      textBox.Click += new EventHandler(profileLabel_Click);
+      Label profileLabel = new Label();
+      panel.Controls.Add(profileLabel);
+      profileLabel.BackColor = Color.Gray;
+      profileLabel.ForeColor = FontFactory.Instance.FontColor;
+      profileLabel.BorderStyle = BorderStyle.FixedSingle;
+      profileLabel.Location = new Point(0, _lastY + panel.AutoScrollPosition.Y);
+      profileLabel.Name = "profileLabel";
+      profileLabel.Size = new Size(panel.Width - 42, 26);
+      profileLabel.Font = FontFactory.Instance.CurrentFont;
+      profileLabel.TabIndex = 0;
+      profileLabel.Text = profile.Name;
+      profileLabel.Tag = profile;
+      profileLabel.TextAlign = ContentAlignment.MiddleCenter;
+      profileLabel.Click += new EventHandler(profileLabel_Click);
 
       SudokuCheckBox checkBox = new SudokuCheckBox();
       panel.Controls.Add(checkBox);
       checkBox.BackColor = Color.Transparent;
       checkBox.Checked = false;
-      checkBox.Location = new Point(textBox.Width + 2, _lastY + 2 + panel.AutoScrollPosition.Y);
+      checkBox.Location = new Point(profileLabel.Width + 2, _lastY + 2 + panel.AutoScrollPosition.Y);
       checkBox.Name = "CheckBox";
       checkBox.Size = new Size(22, 19);
       checkBox.TabIndex = 13;
-      checkBox.Tag = textBox;
+      checkBox.Tag = profileLabel;
       checkBox.Readonly = true;
       checkBox.KeyUp += new KeyEventHandler(_KeyUp);
 
-      _lastY = _lastY + textBox.Size.Height + _spaceBetween;
+      _lastY = _lastY + profileLabel.Size.Height + _spaceBetween;
       panel.AutoScrollMinSize = new Size(this.Width - 100, _lastY);
 
-      return textBox;
+      return profileLabel;
     }
 
     private void profileLabel_Click(object sender, EventArgs e)
@@ -405,7 +405,7 @@ namespace Sudoku.View
       this._uiDeleteButton = new SudokuButton();
       this._uiChooseButton = new SudokuButton();
       this._uiCloseButton = new SudokuButton();
-      this.label1 = new System.Windows.Forms.Label();
+      this._uiTitleLabel = new System.Windows.Forms.Label();
       this.SuspendLayout();
       this.panel.AutoScroll = true;
       this.panel.BackColor = System.Drawing.Color.Transparent;
@@ -444,15 +444,15 @@ namespace Sudoku.View
       this._uiCloseButton.Size = new System.Drawing.Size(104, 25);
       this._uiCloseButton.TabIndex = 5;
       this._uiCloseButton.Click += new EventHandler(this._uiCloseButton_Click);
-      this.label1.BackColor = System.Drawing.Color.Transparent;
-      this.label1.Location = new System.Drawing.Point(200, 16);
-      this.label1.Name = "label1";
-      this.label1.TabIndex = 6;
-      this.label1.Text = "PROFILES";
-      this.label1.TextAlign = ContentAlignment.MiddleCenter;
+      this._uiTitleLabel.BackColor = System.Drawing.Color.Transparent;
+      this._uiTitleLabel.Location = new System.Drawing.Point(200, 16);
+      this._uiTitleLabel.Name = "_uiTitleLabel";
+      this._uiTitleLabel.TabIndex = 6;
+      this._uiTitleLabel.Text = "PROFILES";
+      this._uiTitleLabel.TextAlign = ContentAlignment.MiddleCenter;
       this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
       this.ClientSize = new System.Drawing.Size(500, 390);
-      this.Controls.Add(this.label1);
+      this.Controls.Add(this._uiTitleLabel);
       this.Controls.Add(this._uiCloseButton);
       this.Controls.Add(this._uiChooseButton);
       this.Controls.Add(this._uiDeleteButton);

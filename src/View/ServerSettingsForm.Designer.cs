@@ -43,7 +43,7 @@ namespace Sudoku.View
             this._uiChecBoxDescriptionLabel = new System.Windows.Forms.Label();
             this._uiCancelSudokuButton = new Sudoku.View.SudokuButton();
             this._uiAcceptSudokuButton = new Sudoku.View.SudokuButton();
-            this.label2 = new System.Windows.Forms.Label();
+            this._uiPlayersLabel = new System.Windows.Forms.Label();
             this._uiPlayer2label = new System.Windows.Forms.Label();
             this._uiPlayer3label = new System.Windows.Forms.Label();
             this._uiPlayer4label = new System.Windows.Forms.Label();
@@ -143,12 +143,12 @@ namespace Sudoku.View
             this._uiAcceptSudokuButton.TabIndex = 16;
             this._uiAcceptSudokuButton.Click += new System.EventHandler(this._uiAcceptSudokuButton_Click);
             // 
-            // label2
+            // _uiPlayersLabel
             // 
-            this.label2.Location = new Point(16, 256);
-            this.label2.Name = "label2";
-            this.label2.TabIndex = 0;
-            this.label2.Text = "Players";
+            this._uiPlayersLabel.Location = new Point(16, 256);
+            this._uiPlayersLabel.Name = "_uiPlayersLabel";
+            this._uiPlayersLabel.TabIndex = 0;
+            this._uiPlayersLabel.Text = "Players";
             // 
             // _uiPlayer2label
             // 
@@ -202,7 +202,7 @@ namespace Sudoku.View
             this.Controls.Add(this._uiBigSudokuPictureBox);
             this.Controls.Add(this._uiMediumSudokuPictureBox);
             this.Controls.Add(this._uiSmallSudokuPictureBox);
-            this.Controls.Add(this.label2);
+            this.Controls.Add(this._uiPlayersLabel);
             this.Controls.Add(this._uiPlayer2label);
             this.Controls.Add(this._uiPlayer3label);
             this.Controls.Add(this._uiPlayer4label);
@@ -223,7 +223,7 @@ namespace Sudoku.View
         private System.Windows.Forms.Label _uiChecBoxDescriptionLabel;
         private SudokuButton _uiCancelSudokuButton;
         private SudokuButton _uiAcceptSudokuButton;
-        private Label label2;
+        private Label _uiPlayersLabel;
         private Label _uiPlayer2label;
         private Label _uiPlayer3label;
         private Label _uiPlayer4label;

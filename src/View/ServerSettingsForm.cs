@@ -58,7 +58,7 @@ namespace Sudoku.View
                 _uiPlayer2label.ForeColor = Color.Black;
                 _uiPlayer3label.ForeColor = Color.Black;
                 _uiPlayer4label.ForeColor = Color.Black;
-                label2.ForeColor = Color.Black;
+                _uiPlayersLabel.ForeColor = Color.Black;
             }
         }
 
