@@ -32,7 +32,7 @@ namespace Sudoku.Model.Multiplayer
                 serverProv.TypeFilterLevel = TypeFilterLevel.Full;
 
                 Hashtable properties = new Hashtable();
-                properties["ref"]  = "sudoku channel";
+                properties["name"] = "sudoku channel";
                 properties["port"] = 0;
 
                 _channel = new TcpChannel(properties, null, serverProv);
