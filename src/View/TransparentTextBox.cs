@@ -8,9 +8,6 @@ namespace Sudoku.View
 {
 	public class TransparentTextBox : TextBox
 	{
-		private const int WM_HSCROLL = 0x0114;
-		private const int WM_VSCROLL = 0x0115;
-
 		PictureBox pictureBox = new PictureBox();
 
 		public TransparentTextBox()
@@ -55,8 +52,8 @@ namespace Sudoku.View
 						oldImage.Dispose();
 					break;
 
-				case WM_HSCROLL :
-				case WM_VSCROLL :
+				case Win32.WM_HSCROLL :
+				case Win32.WM_VSCROLL :
 					Invalidate();
 					break;
 			}
