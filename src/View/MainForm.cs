@@ -105,6 +105,8 @@ namespace Sudoku.View
 
 		private void _notifyIcon_Click(object sender, EventArgs e)
 		{
+			// hidden from the modal menu (BOSS), the window is left disabled
+			this.Enabled = true;
 			this.Show();
 			_notifyIcon.Visible = false;
 		}

@@ -214,6 +214,8 @@ namespace Sudoku.Tests
                 Ui.Invoke(icon, "OnClick", EventArgs.Empty);
                 Assert.True(form.Visible);
                 Assert.False(icon.Visible);
+                // the game takes input again
+                Assert.True(Ui.Find<SudokuButton>(form.GamePanel, "_uiMenuButton").Enabled);
             });
         }
 
